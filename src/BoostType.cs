@@ -1,0 +1,6 @@
+public enum BoostType
+{
+	TierBoost,
+	EventTicketBoost,
+	RaidBossDamageBoost,
+}
