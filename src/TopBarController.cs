@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TopBarController : Singleton<TopBarController>
+{
+	public void LoadShop()
+	{
+		Application.LoadLevel("Shop");
+	}
+}
