@@ -58,14 +58,14 @@ static class Program
 		show();
 		Step("Press confirm on the price popup");
 		int gems = UserProfile.player.gems;
-		PopupManager.openPopups[PopupManager.openPopups.Count - 1].action();
+		LastPopup.action();
 		Frames(100, () => UserProfile.player.gems != gems);
 		Frames(1);
 		show();
-		if (PopupManager.openPopups[PopupManager.openPopups.Count - 1].title == "Not enough gems")
+		if (LastPopup.title == "Not enough gems")
 		{
 			Step("Press Yes on \"Not enough gems\"");
-			PopupManager.openPopups[PopupManager.openPopups.Count - 1].action();
+			LastPopup.action();
 			show();
 		}
 		scripts.Remove(panel);
@@ -119,6 +119,11 @@ static class Program
 		Console.WriteLine("  Integer_Array.Factory: [" + string.Join(", ", Integer_Array.Factory(array)) + "]");
 		Marshal.FreeHGlobal(array);
 		Marshal.FreeHGlobal(elements);
+	}
+
+	static PopupDataModel LastPopup
+	{
+		get { return PopupManager.openPopups[PopupManager.openPopups.Count - 1]; }
 	}
 
 	static void Step(string title)
