@@ -66,9 +66,6 @@ public class BankHelperTests
 
 public class NativeDataTests
 {
-	[DllImport("libc")]
-	static extern IntPtr mmap(IntPtr address, UIntPtr length, int protection, int flags, int file, IntPtr offset);
-
 	/// <summary>
 	/// An array struct as the native side lays it out: refcount, native ref, length, elements.
 	/// </summary>
@@ -101,18 +98,17 @@ public class NativeDataTests
 	[Fact]
 	public void StringArraysReadEachCStringAndLeaveOutNullStrings()
 	{
-		// The elements are 4-byte pointers, so the CString records must sit below 4 GiB.
-		IntPtr low = mmap(new IntPtr(0x20000000), new UIntPtr(4096), 3, 0x22 | 0x100000, -1, IntPtr.Zero);
-		Assert.InRange(low.ToInt64(), 1, uint.MaxValue - 4096);
+		// The elements are native pointers, 8 bytes apart on this 64-bit machine.
+		IntPtr records = Marshal.AllocHGlobal(64);
 		IntPtr hello = Bytes(Encoding.UTF8.GetBytes("héllo\0"));
-		Marshal.StructureToPtr(new CString { c_str = hello }, low, false);
-		Marshal.StructureToPtr(new CString { c_str = IntPtr.Zero }, low + 64, false);
-		IntPtr elements = Bytes(new byte[8]);
-		Marshal.WriteInt32(elements, 0, (int)low.ToInt64());
-		Marshal.WriteInt32(elements, 4, (int)(low + 64).ToInt64());
+		Marshal.StructureToPtr(new CString { c_str = hello }, records, false);
+		Marshal.StructureToPtr(new CString { c_str = IntPtr.Zero }, records + 32, false);
+		IntPtr elements = Bytes(new byte[2 * IntPtr.Size]);
+		Marshal.WriteIntPtr(elements, 0, records);
+		Marshal.WriteIntPtr(elements, IntPtr.Size, records + 32);
 
 		Assert.Equal(new[] { "héllo" }, String_Array.Factory(Array(2, elements)));
-		Assert.Equal("héllo", String_Array.StringFactory(low));
+		Assert.Equal("héllo", String_Array.StringFactory(records));
 	}
 
 	[Fact]

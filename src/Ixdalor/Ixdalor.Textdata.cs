@@ -130,13 +130,13 @@ namespace Ixdalor
 		
 			List<string> returnList = new List<string>(this.length);
 
-			// Each element is read as a 4-byte pointer, so element 3 sits at byte offset 12.
-			uint pointerSize = 4u;
+			// Each element is a native pointer, 4 bytes on a 32-bit device and 8 on a 64-bit one.
+			uint pointerSize = (uint)IntPtr.Size;
 			
 		    for (int i = 0; i < this.length; i++) 
 		    {
-				uint readPointerOffsetOn32Bit = ((uint)i) * pointerSize;
-				IntPtr pointer = new IntPtr(Marshal.ReadInt32(elements, (int)readPointerOffsetOn32Bit));
+				uint readPointerOffset = ((uint)i) * pointerSize;
+				IntPtr pointer = Marshal.ReadIntPtr(elements, (int)readPointerOffset);
 				string myString = StringFactory(pointer);
 				// Strings that convert to null are skipped, so the list can be shorter than
 				// length.
