@@ -48,8 +48,8 @@ public class TransactionQueue : Singleton<TransactionQueue>
     private List<QueueItem> itemQueue = new List<QueueItem>();
 
     /// <summary>
-    /// Drops pending items without calling their handlers; a callback still in flight will then see
-    /// a null current item.
+    /// Drops pending items without calling their handlers; a callback still in flight for a dropped
+    /// item is then ignored.
     /// </summary>
     public void Reset()
     {
@@ -143,18 +143,18 @@ public class TransactionQueue : Singleton<TransactionQueue>
                     // the existing transaction object.
                     if (currentItem.state.transactionID != "non-premium")
                     {
-                        Ixdalor.BankDebit.authorizeTransaction(currentItem.state.transactionObject, OnActionComplete);
+                        Ixdalor.BankDebit.authorizeTransaction(currentItem.state.transactionObject, (status, e, transaction) => OnActionComplete(item, status, e, transaction));
                     }
                     else
                     {
                         // Runs synchronously, so success handlers and the next item run inside
                         // this call.
-                        OnActionComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, currentItem.state.transactionObject);
+                        OnActionComplete(item, Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, currentItem.state.transactionObject);
                     }
                     break;
                 case QueueAction.Cancel:
                     Log.Debug("TransactionQueue::startCancelTransaction action:" + currentItem.action.ToString() + "   type:" + currentItem.state.type);
-                    Ixdalor.BankDebit.cancelTransaction(currentItem.state.transactionObject, OnActionComplete);
+                    Ixdalor.BankDebit.cancelTransaction(currentItem.state.transactionObject, (status, e, transaction) => OnActionComplete(item, status, e, transaction));
                     break;
                 case QueueAction.GetTransaction:
                     Log.Debug("TransactionQueue::startGetTransaction action:" + currentItem.action.ToString() + "   type:" + currentItem.state.type);
@@ -162,11 +162,11 @@ public class TransactionQueue : Singleton<TransactionQueue>
                     {
                         // Fetches by ID, unlike authorize and cancel, which take the stored
                         // transaction object.
-                        Ixdalor.BankDebit.getTransaction(currentItem.state.transactionID, OnActionComplete);
+                        Ixdalor.BankDebit.getTransaction(currentItem.state.transactionID, (status, e, transaction) => OnActionComplete(item, status, e, transaction));
                     }
                     else
                     {
-                        OnActionComplete(Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, currentItem.state.transactionObject);
+                        OnActionComplete(item, Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess, null, currentItem.state.transactionObject);
                     }
                     break;
                 default:
@@ -181,8 +181,14 @@ public class TransactionQueue : Singleton<TransactionQueue>
     }
 
     // handle getTransaction, authorizeTransaction and cancelTransaction callback
-    private void OnActionComplete( Ixdalor.SimpleAPIStatus status, Ixdalor.Error e, Ixdalor.Transaction transaction )
+    private void OnActionComplete( QueueItem item, Ixdalor.SimpleAPIStatus status, Ixdalor.Error e, Ixdalor.Transaction transaction )
     {
+        // An answer for an item that Reset dropped is not the current item's, so it changes nothing.
+        if (item != currentItem)
+        {
+            return;
+        }
+
         if ( status == Ixdalor.SimpleAPIStatus.SimpleAPIStatusSuccess )
         {
             Log.Debug("TransactionQueue::actionCompleted action:" + currentItem.action.ToString() + "   type:" + currentItem.state.type);
