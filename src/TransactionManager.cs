@@ -206,8 +206,12 @@ public class TransactionManager : Singleton<TransactionManager>
 			}
 			else
 			{
-				//If we do not have either then the server was never contacted and we can cancel the get transaction
-				//on the queue
+				//If we do not have either then the server has not answered yet, so we cancel the start request
+				//if it is still queued, and the get transaction on the queue
+				if (state.startRequest != null)
+				{
+					state.startRequest.cancelled = true;
+				}
 				state.getAction.cancelled = true;
 			}
 		}

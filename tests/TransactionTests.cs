@@ -77,13 +77,13 @@ public class TransactionTests
 	}
 
 	[Fact]
-	public void DeclinedBeforeTheServerAnsweredDropsThePendingGet()
+	public void DeclinedBeforeTheServerAnsweredDropsTheStartRequestAndThePendingGet()
 	{
 		Begin();
 		TransactionManager.MarkTransactionAuthorized(type, false);
-		Assert.True(Unity.Frames(300, () => Logged(TransactionStep.StartTransactionComplete)));
 		Unity.Frames(30, () => false);
 
+		Assert.False(Logged(TransactionStep.StartTransactionComplete));
 		Assert.False(Logged(TransactionStep.GetTransactionComplete));
 		Assert.False(Logged(TransactionStep.EndCancelled));
 		Assert.Null(completed);
