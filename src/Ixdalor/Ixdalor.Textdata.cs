@@ -109,12 +109,11 @@ namespace Ixdalor
 		}
 		
 		public static string StringFactory(IntPtr cobj){
-			CString cstring = ((CString)Marshal.PtrToStructure(cobj, typeof(CString)));
+			CString cstring = (CString)Marshal.PtrToStructure(cobj, typeof(CString));
 			// thisObj is set to the native address before conversion, because PtrToStructure fills
 			// only the struct fields.
 			cstring.thisObj = cobj;
-			string returnVal = StringFactory(cstring);
-			return returnVal;
+			return StringFactory(cstring);
 		}
 		
 		private static string StringFactory(CString cobj){			
@@ -131,12 +130,12 @@ namespace Ixdalor
 			List<string> returnList = new List<string>(this.length);
 
 			// Each element is a native pointer, 4 bytes on a 32-bit device and 8 on a 64-bit one.
-			uint pointerSize = (uint)IntPtr.Size;
+			int pointerSize = IntPtr.Size;
 			
 		    for (int i = 0; i < this.length; i++) 
 		    {
-				uint readPointerOffset = ((uint)i) * pointerSize;
-				IntPtr pointer = Marshal.ReadIntPtr(elements, (int)readPointerOffset);
+				int readPointerOffset = i * pointerSize;
+				IntPtr pointer = Marshal.ReadIntPtr(elements, readPointerOffset);
 				string myString = StringFactory(pointer);
 				// Strings that convert to null are skipped, so the list can be shorter than
 				// length.
@@ -176,15 +175,14 @@ namespace Ixdalor
 		
 			List<int> returnList = new List<int>(this.length);
 
-			uint intSize = 4u;
+			int intSize = 4;
 						
 		    for (int i = 0; i < this.length; i++) 
 		    {				
 				// calculate the read offset based on current index times the size of the object type (int)
-				uint readIntOffset = ((uint)i) * intSize;
+				int readIntOffset = i * intSize;
 
-				// create a byte array of the int value stored at the read offset, and convert it to an int
-				int myInt = System.BitConverter.ToInt32(System.BitConverter.GetBytes(System.Runtime.InteropServices.Marshal.ReadInt32(elements, (int)readIntOffset)), 0);
+				int myInt = Marshal.ReadInt32(elements, readIntOffset);
 
 				returnList.Add(Convert.toCS_Integer(myInt));
 		    }
@@ -221,15 +219,15 @@ namespace Ixdalor
 
 			// Elements are 8 bytes apart, so index 2 is read at offset 16. The raw Int64 bits are
 			// reinterpreted as a double rather than converted numerically.
-			uint doubleSize = 8u;
+			int doubleSize = 8;
 			
 		    for (int i = 0; i < this.length; i++) 
 		    {				
 				// calculate the read offset based on current index times the size of the object type (double)
-				uint readDoubleOffset = ((uint)i) * doubleSize;
+				int readDoubleOffset = i * doubleSize;
 
 				// create a byte array of the double value stored at the read offset, and convert it to a double
-				double myDouble = System.BitConverter.ToDouble(System.BitConverter.GetBytes(System.Runtime.InteropServices.Marshal.ReadInt64(elements, (int)readDoubleOffset)), 0);
+				double myDouble = System.BitConverter.ToDouble(System.BitConverter.GetBytes(System.Runtime.InteropServices.Marshal.ReadInt64(elements, readDoubleOffset)), 0);
 
 				returnList.Add(Convert.toCS_Double(myDouble));
 		    }
@@ -266,15 +264,15 @@ namespace Ixdalor
 
 			// One byte per element. The byte is widened to a short and its first serialized byte
 			// is tested, so on little-endian any nonzero byte gives true.
-			uint boolSize = 1u;
+			int boolSize = 1;
 						
 		    for (int i = 0; i < this.length; i++) 
 		    {				
 				// calculate the read offset based on current index times the size of the object type (bool)
-				uint readBoolOffset = ((uint)i) * boolSize;
+				int readBoolOffset = i * boolSize;
 
 				// create a byte array of the bool value stored at the read offset, and convert it to a bool
-				bool myBool = System.BitConverter.ToBoolean(System.BitConverter.GetBytes((short)System.Runtime.InteropServices.Marshal.ReadByte(elements, (int)readBoolOffset)), 0);
+				bool myBool = System.BitConverter.ToBoolean(System.BitConverter.GetBytes((short)System.Runtime.InteropServices.Marshal.ReadByte(elements, readBoolOffset)), 0);
 
 				returnList.Add(Convert.toCS_Bool(myBool));
 		    }
