@@ -95,14 +95,12 @@ public class TransactionManager : Singleton<TransactionManager>
 		//Send the first request to the server, this will set the transactionID
 		state.startRequest = Singleton<SessionManager>.instance.SignedRequest<ServerUtilities.BaseResponse>("POST", state.endpoint, state.jsonData, ((resp, json) => 
 		{
-			ServerUtilities.BaseResponse data = resp;
-
 			Reporting.PurchaseTransactionStep(TransactionStep.StartTransactionComplete, state);
 
 			//Take the transactionID from the server response and locally store it incase we cant get it at the time of authorization
-			if (data.json.Contains("result"))
+			if (resp.json.Contains("result"))
 			{
-				JsonObject result = data.json.GetObject("result");
+				JsonObject result = resp.json.GetObject("result");
 				if (result.Contains("transaction_id"))
 				{
 					state.transactionID = result.GetString("transaction_id");
